@@ -1,0 +1,91 @@
+using UnityEngine;
+
+namespace CasinoGameProbParser
+{
+    public class CasinoGameInfo
+    {
+        public enum SlotGameID
+        {
+            Line1x5_0_ActionSlot = 0,
+            Line1x5_0_RedHot,
+            Line1x5_0_CandyShop,
+            Line1x5_0_DrunkenRabbit,
+            Line1x5_0_MissLee,
+            Line1x5_0_JackPotRed,
+            Line1x5_0_LuckyZombie,
+            Line1x5_0_JungleSlot,
+            Line1x5_0_SushiFestival,
+            Line3x3_9_DrunkenRabbit,
+            Line3x3_9_LuxurySlot,
+            Line3x3_9_DynamicSeven,
+            Line3x5_25_WhatAGold,
+            Line3x5_25_BlueBlue,
+            Line3x5_25_FortunePumpkin,
+            Line3x5_25_MyGoddess,
+            Line3x5_25_SweetNightMagic,
+            Line3x5_25_DoDook,
+            Line3x5_25_WoodElf,
+            Line3x5_25_YourLady,
+            Line3x5_25_TwentyFourHoursWithVampire,
+            Line3x5_25_JewelFever,
+            Line3x5_25_SecretTreasure,
+            Line3x5_25_CocktailsParty,
+            Line3x5_25_MaskFestival,
+            Line3x5_25_PlayVegas,
+            Line4x5_40_KiSaeng,
+            Line4x5_40_ShaolinMonk,
+            Line4x5_40_SushiFestival,
+            Line3x5_50_FunnyFarm,
+            Line3x5_50_MoneyBlessing,
+            Line3x5_50_PandaEmperor,
+            Line3x5_50_GoldenKOI,
+            Line3x5_50_GodOfDragons,
+            Line3x5_50_HeartOfDragon,
+            Line3x5_50_TreeOfFortune,
+            Line3x5_50_DoDook,
+            Line3x5_50_WoodElf,
+            Line3x5_50_YourLady,
+            Line3x5_50_TwentyFourHoursWithVampire,
+            Line3x5_50_JewelFever,
+            Line3x5_50_SecretTreasure,
+            Line3x5_50_CocktailsParty,
+            Line3x5_50_MaskFestival,
+            Line3x5_50_PlayVegas,
+            Line3x5_50_SuperRising,
+            Line3x5_50_CupcakeHouse,
+            Line3x5_50_WeddingFantasy,
+            Line3x5_50_HeroesOfWarrior,
+            Line3x5_50_HeroesOfArcher,
+            Line3x5_50_HeroesOfGuardian,
+            Line3x5_50_HeroesOfAxeman,
+            Line3x5_50_HeyFishing,
+            Line3x5_50_LionParade,
+            Line3x5_50_SongCaiTongZi,
+            Line3x5_50_MonsterStory,
+            Line3x5_50_CaliforniaBeach,
+            Line3x5_50_MerryXMas,
+            Line3x5_50_WildWildWild,
+            Line3x5_50_Zeus,
+            Line3x5_50_ValentinesDay,
+            Line3x5_50_LuckyRainBow,
+
+            Line1x3_1_ClassicA = 200,
+            Line1x3_1_ClassicB1,
+            Line1x3_1_ClassicB2,
+            Line1x3_1_ClassicG01,
+            Line1x3_1_ClassicH01,
+            Line1x3_1_ClassicH02,
+            Line1x3_1_ClassicUD01,
+            Line1x3_1_ClassicUD02,
+            Line1x3_1_ClassicUD03,
+            Line1x3_1_ClassicJP01,
+            Line1x3_1_ClassicG02,
+            Line1x3_1_ClassicH01_2,
+            Line1x3_1_ClassicH02_2
+        }
+
+        public CasinoGameInfo()
+        {
+        }
+    }
+}
