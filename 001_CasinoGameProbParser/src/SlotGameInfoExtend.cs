@@ -132,7 +132,7 @@ namespace CasinoGameProbParser
                         reelInfo.Add(reelSubInfo);
                     }
 
-                    rows.Add((tempData >> reelShift) * totalBet);
+                    rows.Add((info.BonusGameInfo[bonus] >> reelShift) * totalBet);
 
                     scoreInfo.Add(reelInfo);
                 }

@@ -5,7 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
-using CasinoGameInfo;
+using static CasinoGameProbParser.CasinoGameInfo;
 
 namespace CasinoGameProbParser
 {

@@ -170,7 +170,7 @@ namespace CasinoGameProbParser
 
         public int[] GetRestoreDataToInt()
         {
-            return Serializer.GetInts(restoreData);
+            return Serializer.GetInts(restoreData, 0);
         }
 
         public static byte[] GetBytes(byte step, byte[] data, int[] quest = null)
