@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
+using GameServer;
 using UnityEngine;
 using Xunit;
 
@@ -160,6 +161,105 @@ namespace CasinoGameProbParser.Tests
             Assert.Equal(model.gameStartInfo.WinLineScore, clone.gameStartInfo.WinLineScore);
             Assert.True(model.IsFreeSymbol(9) && model.IsBonusSymbol(10));
             Assert.False(model.IsFreeSymbol(10) || model.IsBonusSymbol(9));
+        }
+
+        static SlotInfoGameInit Init()
+        {
+            return new SlotInfoGameInit
+            {
+                version = 3, GameMode = SlotGameMode.PickemMode, Row = 3, Col = 5,
+                WildIndexes = new[] { 0 }, SpecialIndexes = new int[0], FreeIndexes = new[] { 9 }, BonusIndexes = new[] { 10, 11 },
+                MainReelStrips = new[] { new[] { 1, 2, 3 }, new[] { 4, 5 } }, FreeReelStrips = new[] { new[] { 6 } },
+                PayLines = new[] { new[] { 1, 1, 1, 1, 1 }, new[] { 0, 0, 0, 0, 0 }, new[] { 2, 2, 2, 2, 2 } },
+                lineStep = new[] { 10, 20 }, probStep = new[] { 0.5f, 0.25f },
+            };
+        }
+
+        static object[] Fields(SlotInfoGameInit info)
+        {
+            return new object[] { info.version, info.GameMode, info.Row, info.Col, info.WildIndexes, info.SpecialIndexes, info.FreeIndexes,
+                info.BonusIndexes, info.MainReelStrips, info.FreeReelStrips, info.PayLines, info.lineStep, info.probStep };
+        }
+
+        [Fact]
+        public void GameInitDecodesWhatTheServerSent()
+        {
+            SlotInfoGameInit init = SlotGameParser.ParseGameInitFromBase64(SlotGameServer.EncodeGameInit(Init(), 2), CasinoGameInfo.SlotGameID.Line3x5_25_BlueBlue);
+            Assert.Equal(Fields(Init()), Fields(init));
+            Assert.Equal(CasinoGameInfo.SlotGameID.Line3x5_25_BlueBlue, init.GameID);
+            Assert.Equal(3, init.PayLineCount);
+            Assert.Same(init, SlotGameParser.GameInitInfo);
+
+            Assert.Null(SlotGameParser.ParseGameInitFromBase64("", CasinoGameInfo.SlotGameID.Line3x5_25_BlueBlue));
+            Assert.Null(SlotGameParser.ParseGameInitFromByteArray(new byte[] { 1, 2, 3 }, CasinoGameInfo.SlotGameID.Line3x5_25_BlueBlue));
+            Assert.Null(SlotGameParser.GameInitInfo);
+        }
+
+        static SlotInfoGameStart RawSpin()
+        {
+            return new SlotInfoGameStart
+            {
+                version = 7, TotalScore = 500, TotalFreeScore = 40, AddFreeResultScore = 5, BetPerLine = 10, BaseMultiplier = 2, TotalFreeCount = 4,
+                DisplaySymbolInfo = new[] { new[] { 1, 2, 3, 4, 5 }, new[] { 6, 7, 8, 9, 10 }, new[] { 0, 1, 2, 3, 4 } },
+                FreeGameInfo = new[] { 3, 2, 60, 3, 0 },
+                BonusGameInfo = new[] { 90, 1, 2, -1, 120 },
+                WinReelInfo = new[] { new long[] { 1, 0, 0 }, new long[] { 1, 0, 0 }, new long[] { 0, 2, 0 }, new long[] { 0, 0, 0 }, new long[] { 0, 0, 3 } },
+                WinEventInfo = new[] { new long[] { 0, 513, 0 } },
+                WinLineScore = new[] { new long[] { 1, 0b111, 5 }, new long[] { 2, 0b110, 0 } },
+                winJackpot = new[] { 1.5 },
+            };
+        }
+
+        static SlotInfoGameStart SpinAfterInit(byte cryptoVersion)
+        {
+            SlotGameParser.ParseGameInitFromBase64(SlotGameServer.EncodeGameInit(Init(), cryptoVersion), CasinoGameInfo.SlotGameID.Line3x5_25_BlueBlue);
+            return SlotGameParser.ParseGameStartFromBase64(SlotGameServer.EncodeGameStart(RawSpin(), cryptoVersion));
+        }
+
+        [Fact]
+        public void GameStartDecodesScoresLinesAndEvents()
+        {
+            SlotInfoGameStart sent = RawSpin();
+            SlotInfoGameStart spin = SpinAfterInit(2);
+            Assert.Equal(new object[] { 7, 500L, 40L, 5L, 10, 2, 4, 505L },
+                new object[] { spin.version, spin.TotalScore, spin.TotalFreeScore, spin.AddFreeResultScore, spin.BetPerLine, spin.BaseMultiplier, spin.TotalFreeCount, spin.RealTotalScore });
+            Assert.Equal(sent.DisplaySymbolInfo, spin.DisplaySymbolInfo);
+            Assert.Equal(sent.WinReelInfo, spin.WinReelInfo);
+            Assert.Equal(sent.WinEventInfo, spin.WinEventInfo);
+            Assert.Equal(sent.WinReelInfo.Select(row => row.Select(value => value * 30)), spin.WinReelScore.Take(5));
+            Assert.Equal(new[] { new long[] { 1, 50, 1, 1, 0, 0 }, new long[] { 2, 0, 1, 1, 0, 0 } }, spin.WinLineScore);
+            Assert.Equal(sent.FreeGameInfo, spin.FreeGameInfo);
+            Assert.Equal(sent.BonusGameInfo, spin.BonusGameInfo);
+            Assert.Equal(sent.winJackpot, spin.winJackpot);
+        }
+
+        [Fact]
+        public void CryptoVersionOneDividesFreeAndBonusScoresByTheTotalBet()
+        {
+            SlotInfoGameStart spin = SpinAfterInit(1);
+            Assert.Equal(0, spin.version);
+            Assert.Equal(new[] { 3, 2, 2, 3, 0 }, spin.FreeGameInfo);
+            Assert.Equal(new[] { 3, 1, 2, -1, 4 }, spin.BonusGameInfo);
+            Assert.Equal(500, spin.TotalScore);
+        }
+
+        [Fact]
+        public void ShowStartInfoDataWritesThroughTheLogger()
+        {
+            SlotInfoGameStart spin = SpinAfterInit(2);
+            List<string> lines = new List<string>();
+            SlotGameParser.Logger = message => lines.Add(message.ToString());
+            try
+            {
+                SlotGameParser.ShowStartInfoData(spin);
+            }
+            finally
+            {
+                SlotGameParser.Logger = null;
+            }
+            Assert.Contains("TotalScore : 500", lines);
+            Assert.Contains("1, 50, 1, 1, 0, 0\n2, 0, 1, 1, 0, 0", lines);
+            Assert.Contains("BonusGameInfo : 90, 1, 2, -1, 120", lines);
         }
     }
 }
