@@ -105,11 +105,9 @@ namespace GameServer
 
         static void WriteList(BinaryWriter writer, int[] values)
         {
-            writer.Write(values.Length * sizeof(int));
-            foreach (int value in values)
-            {
-                writer.Write(value);
-            }
+            byte[] bytes = Serializer.GetBytes(values);
+            writer.Write(bytes.Length);
+            writer.Write(bytes);
         }
 
         static void WriteList(BinaryWriter writer, long[] values)
@@ -134,7 +132,7 @@ namespace GameServer
         static string Encode(byte[] body)
         {
             byte[] packet = new byte[sizeof(int) + body.Length];
-            Array.Copy(BitConverter.GetBytes(packet.Length), packet, sizeof(int));
+            Array.Copy(Serializer.GetBytes(packet.Length), packet, sizeof(int));
             Array.Copy(body, 0, packet, sizeof(int), body.Length);
 
             return Convert.ToBase64String(Cryptogram.EncodeData(packet, Cryptogram.CRYPT_LEVEL.LEVEL_3).ToArray());
