@@ -7,14 +7,9 @@ namespace UnityEngine
 {
     public class Object
     {
-        static readonly List<GameObject> scene = new List<GameObject>();
+        protected static readonly List<GameObject> scene = new List<GameObject>();
 
         public string name { get; set; }
-
-        internal static void AddToScene(GameObject gameObject)
-        {
-            scene.Add(gameObject);
-        }
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
@@ -69,7 +64,7 @@ namespace UnityEngine
             this.name = name;
             activeSelf = true;
             transform = AddComponent<Transform>();
-            AddToScene(this);
+            scene.Add(this);
         }
 
         public void SetActive(bool value)
