@@ -60,6 +60,7 @@ namespace CasinoGameProbParser.Tests
             Assert.Equal(0, SlotGameEvent.GetEvent(set, SlotGameEvent.BonusSymbol));
             Assert.Equal(SlotGameEvent.None, SlotGameEvent.MakeEvent(SlotGameEvent.AddScore, 0x100));
             Assert.Equal(1234, SlotGameEvent.GetSymbolScore(SlotGameEvent.AddSymbolScore(set, 1234)));
+            Assert.Equal(40000, SlotGameEvent.GetSymbolScore(SlotGameEvent.AddSymbolScore(set, 40000)));
 
             long sticky = SlotGameEvent.GetEvent(set, SlotGameEvent.StickyWild);
             Assert.True(SlotGameEvent.IsNewStickyWild(sticky));
@@ -156,6 +157,7 @@ namespace CasinoGameProbParser.Tests
             Assert.Equal(new[] { 50L, 30L }, model.gameScore.lineScoreList.Select(line => line.score));
 
             SlotGameModel clone = (SlotGameModel)model.Clone();
+            Assert.Equal("model", clone.gameObject.name);
             Assert.NotSame(model.gameScore.lineScoreList[0], clone.gameScore.lineScoreList[0]);
             Assert.Equal(50, clone.gameScore.lineScoreList[0].score);
             Assert.Equal(model.gameStartInfo.WinLineScore, clone.gameStartInfo.WinLineScore);

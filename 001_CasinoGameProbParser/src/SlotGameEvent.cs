@@ -95,7 +95,7 @@ namespace CasinoGameProbParser
         public static long GetIndexedEvent(long eventSet, int index)
         {
             int localEventSize = EventSize * index;
-            return ((eventSet & (EventMask << localEventSize)) >> localEventSize);
+            return (long)((ulong)(eventSet & (EventMask << localEventSize)) >> localEventSize);
         }
 
         public static long GetEventType(long eventEach)

@@ -46,7 +46,7 @@ namespace CasinoGameProbParser
 
         public object Clone()
         {
-            SlotGameModel clone = new SlotGameModel();
+            SlotGameModel clone = new GameObject(gameObject.name).AddComponent<SlotGameModel>();
             clone.gameInitInfo = gameInitInfo.Copy();
             clone.gameStartInfo = gameStartInfo.Copy();
 			clone.gameScore = new SlotGameScore (gameScore);
