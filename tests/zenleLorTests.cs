@@ -54,10 +54,14 @@ namespace zenleLor.Tests
             wsDrawNumber drawer = Drawer();
             drawer.DrawNumber(2.5, 2);
             Assert.Equal("2@0 .@5 5@10 0@20", Drawn(drawer));
+            drawer.DrawNumber(3.05, 2);
+            Assert.Equal("3@0 .@5 0@10 5@20", Drawn(drawer));
 
             drawer.showMultiply = true;
             drawer.DrawNumber(7);
             Assert.Equal("7@0 x@10", Drawn(drawer));
+            drawer.DrawNumber(3.05, 0);
+            Assert.Equal("3@0 .@5 0@10 5@20 x@30", Drawn(drawer));
         }
 
         [Fact]

@@ -197,7 +197,7 @@ namespace zenleLor
                 string tmp = num.Substring(i, 1);
                 DrawUnitNumber(int.Parse(tmp), pos);
 
-                if (i < len)
+                if (i < len - 1)
                 {
                     if (drawComma > 0)
                     {
@@ -254,10 +254,12 @@ namespace zenleLor
                 lastPos = DrawPeriod(lastPos);
 
                 long decimalInteger = wsDrawNumberUtils.ConvertDecimalToInteger(num);
+                //digit count of the decimal part, leading zeros included
+                string numberText = num.ToString(CultureInfo.InvariantCulture);
+                int decimalDight = numberText.Length - numberText.IndexOf(".") - 1;
                 if (showDigit > 0)
                 {
                     //part conver to fixed number
-                    int decimalDight = wsDrawNumberUtils.GetDigit(decimalInteger);
                     if (decimalDight > showDigit)
                     {
                         int diff = decimalDight - showDigit;
@@ -280,13 +282,13 @@ namespace zenleLor
                     }
                     else
                     {
-                        fixedDigitsNumber = decimalInteger.ToString();
+                        fixedDigitsNumber = decimalInteger.ToString().PadLeft(showDigit, '0');
                     }
                     lastPos = DrawStringNumber(fixedDigitsNumber, lastPos, 0);
                 }
                 else
                 {
-                    lastPos = DrawIntNumber(decimalInteger, lastPos, 0);
+                    lastPos = DrawStringNumber(decimalInteger.ToString().PadLeft(decimalDight, '0'), lastPos, 0);
                 }
             }
 
