@@ -58,6 +58,10 @@ namespace wsUnityExtension.Tests
             Placed placed = new GameObject("placed").AddComponent<Placed>();
             Assert.Same(placed, Placed.Instance);
             Assert.Equal("placed", Placed.Instance.gameObject.name);
+            GameObject.Destroy(placed.gameObject);
+            placed.OnDestroy();
+            Assert.NotNull(Placed.Instance);
+            Assert.NotSame(placed, Placed.Instance);
         }
 
         [Fact]

@@ -43,12 +43,13 @@ namespace wsUnityExtension
         
         public void OnDestroy () 
         {
-            applicationIsQuitting = true;
+            _instance = null;
         }
 		
         // make sure to call this base version if ever overriden
         public virtual void OnApplicationQuit () 
         {
+            applicationIsQuitting = true;
 			if (_instance != null)
         		GameObject.Destroy (_instance.gameObject);
         }
