@@ -36,7 +36,7 @@ namespace CasinoGameProbParser
             {
                 List<List<List<int>>> ret = new List<List<List<int>>>();
 
-                int SUPER_RISING_ROW_COUNT = 3;
+                int SUPER_RISING_REPEAT_START = 3;
 
                 int repeat, row, col;
 
@@ -44,15 +44,15 @@ namespace CasinoGameProbParser
                 int SUPER_RISING_SIZE_BITS = 3;
 
                 int SUPER_RISING_COL_COUNT = 3;
-                int SUPER_RISING_REPEAT_COUNT = 3;
+                int SUPER_RISING_ROW_COUNT = 3;
 
-                for (repeat = SUPER_RISING_ROW_COUNT; repeat < info.BonusGameInfo.Length; repeat++)
+                for (repeat = SUPER_RISING_REPEAT_START; repeat < info.BonusGameInfo.Length; repeat++)
                 {
                     int tempData = info.BonusGameInfo[repeat];
 
                     List<List<int>> rows = new List<List<int>>();
 
-                    for (row = 0; row < SUPER_RISING_REPEAT_COUNT; row++)
+                    for (row = 0; row < SUPER_RISING_ROW_COUNT; row++)
                     {
                         List<int> cols = new List<int>();
 
@@ -90,8 +90,8 @@ namespace CasinoGameProbParser
                 Dictionary<string, object> output = new Dictionary<string, object>();
 
                 int bonus, repeat, row;
-                List<int> rows;
-                List<List<List<int>>> scoreInfo;
+                List<int> scoreList;
+                List<List<List<int>>> reelInfoList;
                 List<List<int>> reelInfo;
                 List<int> reelSubInfo;
 
@@ -100,24 +100,24 @@ namespace CasinoGameProbParser
 
                 int[] PearlPayTable = { 14, 13, 12 };
                 int pearlPay = PearlPayTable[info.BonusGameType];
-                int rowStart = 2;
-                int rowEnd = 1;
-                int rowLast = 3;
+                int bonusStart = 2;
+                int bonusEnd = 1;
+                int repeatCount = 3;
                 int reelSize = 5;
                 int reelBits = 1;
                 int reelMask = 0x01;
                 int reelShift = 16;
 
-                rows = new List<int>();
-                scoreInfo = new List<List<List<int>>>();
+                scoreList = new List<int>();
+                reelInfoList = new List<List<List<int>>>();
 
                 /// 실제 핀 개수를 가로로 보여줄 것을 체크하고 그에 해당하는 개수로 배열을 순환시킴
-                for (bonus = rowStart; bonus < info.BonusGameInfo.Length - rowEnd; bonus++)
+                for (bonus = bonusStart; bonus < info.BonusGameInfo.Length - bonusEnd; bonus++)
                 {
                     int tempData = info.BonusGameInfo[bonus];
                     reelInfo = new List<List<int>>();
 
-                    for (repeat = 0; repeat < rowLast; repeat++)
+                    for (repeat = 0; repeat < repeatCount; repeat++)
                     {
                         reelSubInfo = new List<int>();
 
@@ -132,13 +132,13 @@ namespace CasinoGameProbParser
                         reelInfo.Add(reelSubInfo);
                     }
 
-                    rows.Add((info.BonusGameInfo[bonus] >> reelShift) * totalBet);
+                    scoreList.Add((info.BonusGameInfo[bonus] >> reelShift) * totalBet);
 
-                    scoreInfo.Add(reelInfo);
+                    reelInfoList.Add(reelInfo);
                 }
 
-                output.Add("score_info", rows);
-                output.Add("reel_info", scoreInfo);
+                output.Add("score_info", scoreList);
+                output.Add("reel_info", reelInfoList);
 
                 return output;
             }
