@@ -3,7 +3,7 @@ using System;
 
 namespace CasinoGameProbParser
 {
-    public class SlotGameModel : MonoBehaviour, System.ICloneable
+    public class SlotGameModel : MonoBehaviour, ICloneable
     {
         //============================================================================
         // 게임 시작을 위한 기본 정보.

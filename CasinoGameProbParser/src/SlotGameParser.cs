@@ -47,7 +47,7 @@ namespace CasinoGameProbParser
 
             try
             {
-                BinaryFormatter bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+                BinaryFormatter bf = new BinaryFormatter();
                 bf.Serialize(ms, hash);
             }
             catch (SerializationException e)
@@ -339,7 +339,7 @@ namespace CasinoGameProbParser
                 {
                     payLineCount = GameInitInfo.PayLineCount;
                 }
-                int nBetForLine = betPerLine * payLineCount;
+                int totalBet = betPerLine * payLineCount;
 
                 gameInfo.DisplaySymbolInfo = dispSymbolInfo.Select(x => x.Select(symbol => (int)symbol).ToArray()).ToArray();
                 gameInfo.WinReelInfo = winReelInfo.Select(x => x.ToArray()).ToArray();
@@ -354,7 +354,7 @@ namespace CasinoGameProbParser
                     Array.Copy(gameInfo.WinReelInfo, row, gameInfo.WinEventInfo, 0, count);
                     Array.Resize(ref gameInfo.WinReelInfo, row);
                 }
-                gameInfo.WinReelScore = winReelInfo.Select(x => x.Select(score => score * nBetForLine).ToArray()).ToArray();
+                gameInfo.WinReelScore = winReelInfo.Select(x => x.Select(score => score * totalBet).ToArray()).ToArray();
 
                 int col = gameInfo.DisplaySymbolInfo[0].Length;
                 for (int i = 0; i < winLineScore.Count; i++)
@@ -421,7 +421,7 @@ namespace CasinoGameProbParser
                     {
                         if (gameInfo.FreeGameInfo[2] > 0)
                         {
-                            gameInfo.FreeGameInfo[2] = gameInfo.FreeGameInfo[2] / nBetForLine;
+                            gameInfo.FreeGameInfo[2] = gameInfo.FreeGameInfo[2] / totalBet;
                         }
                     }
 
@@ -432,7 +432,7 @@ namespace CasinoGameProbParser
                             || gameInfo.BonusGameInfo[i] == -2
                             || gameInfo.BonusGameInfo[i] == -3
                             || gameInfo.BonusGameInfo[i] == -4) continue;
-                        gameInfo.BonusGameInfo[i] = gameInfo.BonusGameInfo[i] / nBetForLine;
+                        gameInfo.BonusGameInfo[i] = gameInfo.BonusGameInfo[i] / totalBet;
                     }
                 }
 
