@@ -239,7 +239,7 @@ namespace zenleLor
             long integer = wsDrawNumberUtils.GetIntegerFromNumber(num);
             if (showComma)
             {
-                lastPos = DrawIntNumber(integer, lastPos, 3);
+                lastPos = DrawIntNumber(integer, lastPos, commaCount);
             }
             else
             {
